@@ -29,7 +29,7 @@ public static class Program {
 		Engine.Reset ();
 		GameObject player = Box (-2, 0, 1, 1, false);
 		player.tag = "Colider";
-		player.AddComponent<Rigidbody2D> ().gravityScale = 3;
+		player.AddComponent<Rigidbody2D> ().gravityScale = 2;
 		player.AddComponent<Animator> ();
 		player.AddComponent<PlayerController> ();
 		PlayerListener p = player.AddComponent<PlayerListener> ();
