@@ -105,7 +105,6 @@ namespace UnityEngine {
 		public Transform transform { get { return gameObject.transform; } }
 		public string tag { get { return gameObject.tag; } }
 		public T GetComponent<T> () { return gameObject.GetComponent<T> (); }
-		public void SendMessage (string methodName) { gameObject.SendMessage (methodName); }
 		// No hierarchy: the object itself is all there is upwards.
 		public void SendMessageUpwards (string methodName) { gameObject.SendMessage (methodName); }
 
@@ -124,10 +123,10 @@ namespace UnityEngine {
 
 	public class Rigidbody2D : Component {
 		public Vector2 velocity;
-		public float gravityScale = 1, mass = 1;
+		public float gravityScale = 1;
 		public void AddForce (Vector2 force) {
-			velocity.x += force.x / mass * Engine.step;
-			velocity.y += force.y / mass * Engine.step;
+			velocity.x += force.x * Engine.step;
+			velocity.y += force.y * Engine.step;
 		}
 	}
 
