@@ -65,6 +65,8 @@ public class PlayerListener : MonoBehaviour {
 		Time.timeScale = 1;
 
 		interstitial = new GoogleMobileAds.Api.InterstitialAd("ca-app-pub-XXXXXXXXXXXXXXXX/XXXXXXXXXX");
+		// Loading takes time: a failed show is tried again once the new ad has loaded.
+		interstitial.OnAdLoaded += (sender, args) => { if (adFailed) ShowAd (); };
 
 		requestNew ();
 	}
@@ -108,7 +110,7 @@ public class PlayerListener : MonoBehaviour {
 
 		if (currentDeaths % 4 == 0) {
 			ShowAd ();
-			// If no ad was loaded, a new one is requested and shown once more.
+			// If no ad was loaded, a new one is requested and shown once it loads.
 			if (adFailed) {
 				requestNew ();
 				ShowAd ();

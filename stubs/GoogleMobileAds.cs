@@ -10,7 +10,8 @@ namespace GoogleMobileAds.Api {
 	public class InterstitialAd {
 		bool loaded;
 		public InterstitialAd (string adUnitId) { }
-		public void LoadAd (AdRequest request) { loaded = true; }
+		public event System.EventHandler<System.EventArgs> OnAdLoaded;
+		public void LoadAd (AdRequest request) { loaded = true; OnAdLoaded?.Invoke (this, System.EventArgs.Empty); }
 		public bool IsLoaded () { return loaded; }
 		public void Show () { loaded = false; UnityEngine.Debug.Log ("Interstitial shown"); }
 	}
