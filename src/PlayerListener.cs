@@ -87,7 +87,6 @@ public class PlayerListener : MonoBehaviour {
 	}
 
 	void onStateCycle(){
-		Vector3 temp = transform.localScale;
 		switch (currentState) {
 		//wait till jump 
 		case PlayerController.playerStates.fall:
