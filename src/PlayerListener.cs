@@ -27,7 +27,7 @@ public class PlayerListener : MonoBehaviour {
 
 	//jump force
 	public float jumpForce = 500;
-	float tOJ;
+	float jumpTime;
 	int currentDeaths;
 	public float maxVL = 20;
 
@@ -81,7 +81,7 @@ public class PlayerListener : MonoBehaviour {
 		}
 
 		//go back to idle
-		if(Time.time >= tOJ + 0.501f){
+		if(Time.time >= jumpTime + 0.501f){
 			playerAnimator.Play ("New State");
 		}
 	}
@@ -175,7 +175,7 @@ public class PlayerListener : MonoBehaviour {
 		case PlayerController.playerStates.jump:
 			Debug.Log ("jumpState entered");
 			playerAnimator.Play("New State 0");
-			tOJ = Time.time;
+			jumpTime = Time.time;
 			rigid.AddForce(new Vector2(0,jumpForce));
 			break;
 		}
